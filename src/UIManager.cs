@@ -128,6 +128,7 @@ public class UIManager : PacketContext
     /// <inheritdoc />
     private void Start()
     {
+        gm.pm.Register(this);
         // Send initial message to tell the GMs our UI is initialised
         Send(new UIMgrActive());
         // Camera.main is captured before the briefing disables it, so the briefing can hand
@@ -385,8 +386,7 @@ public class UIManager : PacketContext
     /// <param name="info">Additional information about this vote</param>
     public void DisplayVoting(String[] buttonTexts, string info)
     {
-        // Only 2 or 3 options create a canvas; any other count leaves _voting unset and the next
-        // line fails.
+        // Only 2 or 3 options create a canvas; any other count is logged and shows nothing.
         switch (buttonTexts.Length)
         {
             case 2:
@@ -397,7 +397,7 @@ public class UIManager : PacketContext
                 break;
             default:
                 Debug.LogError("Too many or few buttons requested, count = " + buttonTexts.Length);
-                break;
+                return;
         }
 
         // Set the info canvas
@@ -433,9 +433,8 @@ public class UIManager : PacketContext
         // delete the canvas
         if (_voting != null)
         {
-            // The canvas is destroyed once; a later click sees null and sends a vote without
-            // destroying anything.
-            Destroy(_voting);
+            // The canvas's whole GameObject goes, so its buttons cannot send another vote.
+            Destroy(_voting.gameObject);
         }
 
         _voting = null;
