@@ -1,3 +1,4 @@
+using UnityEngine;
 using Xunit;
 
 public class WebSocketDemoTests
@@ -10,5 +11,15 @@ public class WebSocketDemoTests
         game.Gm.Send("hello");
         game.Until(() => game.Log.Contains("WS received message: hello"));
         Assert.Contains("WS connected!", game.Log);
+    }
+
+    [Fact]
+    public void WithNoServerLogsTheErrorAndSendsNoPing()
+    {
+        using var game = new Game("WebSocketDemo", serve: false);
+        game.Until(() => game.Log.Contains("WS error: "), 1);
+        Engine.Frame(1);
+        Assert.Contains("Sending ping False", game.Log);
+        Assert.DoesNotContain("Sending ping True", game.Log);
     }
 }
