@@ -39,8 +39,9 @@ public static class Scenes
         uim.introCam.enabled = false;
 
         var briefing = (uim.briefingCanvas = Canvas("Briefing", false)).transform;
-        uim.farmBanner = Add<Image>("FarmBanner", briefing, false).gameObject;
-        uim.farmBanner.GetComponent<Image>().sprite = Resources.Load<Sprite>("Sprites/FarmBanner");
+        var banner = Add<Image>("FarmBanner", briefing, false);
+        banner.sprite = Resources.Load<Sprite>("Sprites/FarmBanner");
+        uim.farmBanner = banner.gameObject;
         var info = (uim.animalInfo = Object("AnimalInfo", briefing, false)).transform;
         uim.animalText = Add<Text>("Species", info);
         uim.extraAnimalText = Add<Text>("Extra", info);

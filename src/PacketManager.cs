@@ -23,6 +23,12 @@ public class PacketManager
         Converters = {new JsonStringEnumConverter()}
     };
 
+    /// <summary>
+    /// Packet classes by the name that "Type" carries
+    /// </summary>
+    private static readonly Dictionary<string, System.Type> PacketTypes = typeof(Packet).Assembly.GetTypes()
+        .Where(t => t.IsSubclassOf(typeof(Packet))).ToDictionary(t => t.Name);
+
     private readonly WebSocket _socket;
     private readonly List<PacketContext> _contexts = new List<PacketContext>();
     private readonly Queue<Packet> _outgoing = new Queue<Packet>();
@@ -78,9 +84,7 @@ public class PacketManager
         while (_incoming.TryDequeue(out byte[] bytes))
         {
             JsonNode node = JsonNode.Parse(bytes);
-            string type = (string) node["Type"];
-            Packet packet = (Packet) node.Deserialize(typeof(Packet).Assembly.GetTypes()
-                .First(t => t.Name == type && t.IsSubclassOf(typeof(Packet))), Json);
+            Packet packet = (Packet) node.Deserialize(PacketTypes[(string) node["Type"]], Json);
             foreach (PacketContext context in _contexts)
             {
                 context.Handle(packet);
