@@ -386,6 +386,8 @@ public class UIManager : PacketContext
     /// <param name="info">Additional information about this vote</param>
     public void DisplayVoting(String[] buttonTexts, string info)
     {
+        Canvas shown = _voting;
+
         // Only 2 or 3 options create a canvas; any other count is logged and shows nothing.
         switch (buttonTexts.Length)
         {
@@ -398,6 +400,13 @@ public class UIManager : PacketContext
             default:
                 Debug.LogError("Too many or few buttons requested, count = " + buttonTexts.Length);
                 return;
+        }
+
+        // A card still shown from an earlier vote goes with the new one shown, so its buttons
+        // cannot send another vote.
+        if (shown != null)
+        {
+            Destroy(shown.gameObject);
         }
 
         // Set the info canvas

@@ -50,6 +50,12 @@ public class WebSocketDemo : MonoBehaviour
         StartCoroutine("OccasionalPing");
     }
 
+    // The socket is closed with the object, so the connection does not outlive it.
+    void OnDestroy()
+    {
+        mSocket.Close();
+    }
+
     // Update is called once per frame
     void Update()
     {

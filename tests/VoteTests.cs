@@ -15,6 +15,8 @@ public class VoteTests
         game.Until(() => game.Got("{\"Type\":\"VoteChoice\",\"Choice\":1}"));
         Assert.Null(GameObject.Find("2Vote(Clone)"));
         game.Send(Gate + "[\"Open\",\"Shut\",\"Paint\"]}", "== 3Vote(Clone) ==\nThe gate\n[Option1] Open\n[Option2] Shut\n[Option3] Paint");
+        game.Send(Gate + "[\"Open\",\"Shut\"]}", "2Vote(Clone)");
+        Assert.Null(GameObject.Find("3Vote(Clone)"));
     }
 
     [Fact]

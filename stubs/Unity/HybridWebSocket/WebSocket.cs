@@ -37,6 +37,15 @@ namespace HybridWebSocket
             lock (_socket) _socket.SendAsync(data, WebSocketMessageType.Binary, true, default).Wait();
         }
 
+        /// <summary>Closes the connection normally; one not open is dropped.</summary>
+        public void Close()
+        {
+            lock (_socket)
+                if (_socket.State == System.Net.WebSockets.WebSocketState.Open)
+                    _socket.CloseOutputAsync(WebSocketCloseStatus.NormalClosure, null, default).Wait();
+                else _socket.Abort();
+        }
+
         public WebSocketState GetState() => _socket.State switch
         {
             System.Net.WebSockets.WebSocketState.None or System.Net.WebSockets.WebSocketState.Connecting => WebSocketState.Connecting,

@@ -160,13 +160,20 @@ namespace UnityEngine
             if (obj is GameObject g)
             {
                 g.transform.siblings.Remove(g.transform);
-                foreach (var c in Descendants(g.transform)) c.destroyed = true;
+                foreach (var c in Descendants(g.transform)) End(c);
             }
             else if (obj is Component c)
             {
                 c.gameObject.components.Remove(c);
-                c.destroyed = true;
+                End(c);
             }
+        }
+
+        /// <summary>Marks a component destroyed; one that had its Awake gets OnDestroy, as in Unity.</summary>
+        private static void End(Component c)
+        {
+            if (!c.destroyed && !Fresh.Contains(c)) Call(c, "OnDestroy");
+            c.destroyed = true;
         }
 
         private static IEnumerable<Component> Descendants(Transform t) =>
