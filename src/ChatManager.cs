@@ -182,7 +182,7 @@ public class ChatManager : PacketContext
         //the sprite for their image
         theirSprite.GetComponent<Image>().sprite = GetAnimalImage(a);
         //the text so you can see which animal you are talking to
-        theirName.text = (a.species).ToString() + " " + (a.color).ToString();
+        theirName.text = a.species + " " + a.color;
 
         //part 2: for the player animals
         //the sprite for their image
@@ -266,23 +266,23 @@ public class ChatManager : PacketContext
         {
             case Species.cat:
                 return Resources.Load<Sprite>(
-                    "Sprites/MergedSprites/Cat/front" + (a.color));
+                    "Sprites/MergedSprites/Cat/front" + a.color);
             case Species.chicken:
                 return Resources.Load<Sprite>(
-                    "Sprites/MergedSprites/Chicken/front" + (a.color));
+                    "Sprites/MergedSprites/Chicken/front" + a.color);
             case Species.cow:
                 return Resources.Load<Sprite>(
-                    "Sprites/MergedSprites/Cow/front" + (a.color));
+                    "Sprites/MergedSprites/Cow/front" + a.color);
             case Species.dog:
                 return Resources.Load<Sprite>(
-                    "Sprites/MergedSprites/Dog/front" + (a.color));
+                    "Sprites/MergedSprites/Dog/front" + a.color);
             case Species.sheep:
                 return Resources.Load<Sprite>(
-                    "Sprites/MergedSprites/Sheep/front" + (a.color));
+                    "Sprites/MergedSprites/Sheep/front" + a.color);
             default:
                 // Any species without a case falls back to the cat sprite of the same colour.
                 return Resources.Load<Sprite>(
-                    "Sprites/MergedSprites/Cat/front" + (a.color));
+                    "Sprites/MergedSprites/Cat/front" + a.color);
         }
     }
 
