@@ -199,9 +199,9 @@ public class ChatManager : PacketContext
         {
             // privateMessageHistory[a] throws KeyNotFoundException unless RegisterAnimal was
             // called for a first.
-            foreach (Message tmpM in privateMessageHistory[a])
+            foreach (Message message in privateMessageHistory[a])
             {
-                privateMessageLog.Add(tmpM);
+                privateMessageLog.Add(message);
             }
 
             // Only redraws when history exists; the text was already emptied above, so an empty
