@@ -41,7 +41,7 @@ namespace HybridWebSocket
         public void Close()
         {
             lock (_socket)
-                if (_socket.State == System.Net.WebSockets.WebSocketState.Open)
+                if (GetState() == WebSocketState.Open)
                     _socket.CloseOutputAsync(WebSocketCloseStatus.NormalClosure, null, default).Wait();
                 else _socket.Abort();
         }
